@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MuteListenerQuick : MonoBehaviour {
+	void Awake(){
+		AudioListener.volume = 0f;
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no state or behaviour.
+/// </summary>
+public class WallFragment : MonoBehaviour 
+{
+	void Start ()
+    {
+	}
+
+	void Update () 
+	{
+	}
+}
