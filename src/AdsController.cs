@@ -91,6 +91,7 @@ public class AdsController : MonoBehaviour {
 
 	public void ShowRewardedVideoCoins(){
 		ShowRewardedVideo ();
+		ObscuredPrefs.SetInt ("coins", ObscuredPrefs.GetInt ("coins") + GetCoinReward ());
 	}
 
 	public void ShowRewardedVideoCheckpoint(){

@@ -5,6 +5,7 @@ using System;
 public class GiftController : MonoBehaviour
 {
     public static GiftController instance;
+    public GameObject giftButton;
     int COIN_REWARD;
 
     DateTime lastGiftDate;
@@ -41,6 +42,12 @@ public class GiftController : MonoBehaviour
             COIN_REWARD =reward *5;
         }
 
+    }
+
+    // The gift's button shows only while a gift is due.
+    void Update()
+    {
+        giftButton.SetActive(IsGiftAvailable());
     }
 
     public void OpenGift()

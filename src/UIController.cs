@@ -385,7 +385,8 @@ public class UIController : MonoBehaviour
         IsCreate = false;
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat("TotalPlayTime", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetFloat("TotalPlayTime") + totalTime);
         AdsController.GetInstance().HideBannerAd();
-        Invoke("DelayedBanner", 1f);
+        // The reload destroys this object and its Invokes, so the kept AdsController waits instead.
+        AdsController.GetInstance().Invoke("ShowBannerAd", 1f);
         AdsController.GetInstance().RequestInterstitial();
         AdsController.GetInstance().RequestRewardBasedVideo();
         Invoke("Reload", .1f);
@@ -403,7 +404,8 @@ public class UIController : MonoBehaviour
         IsCreate = false;
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat("TotalPlayTime", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetFloat("TotalPlayTime") + totalTime);
         AdsController.GetInstance().HideBannerAd();
-        Invoke("DelayedBanner", 1f);
+        // The reload destroys this object and its Invokes, so the kept AdsController waits instead.
+        AdsController.GetInstance().Invoke("ShowBannerAd", 1f);
         AdsController.GetInstance().RequestInterstitial();
         AdsController.GetInstance().RequestRewardBasedVideo();
         Invoke("Reload", .1f);
