@@ -218,7 +218,8 @@ public static class MainScene {
 		ui.startCanvas = Obj("StartCanvas");
 		ui.mainMenuCanvas = Screen("MainMenuCanvas", true);
 		ui.buttonMenu = Obj("ButtonMenu", ui.mainMenuCanvas);
-		ui.goldCharacter = Obj("GoldCharacter", ui.mainMenuCanvas);
+		// Hidden as built: only an app start (not a reload) decides whether it shows.
+		ui.goldCharacter = Hidden("GoldCharacter", ui.mainMenuCanvas);
 		MainMenuButtons menuButtons = ui.mainMenuCanvas.AddComponent<MainMenuButtons>();
 		menuButtons.removeAds = Obj("RemoveAdsButton", ui.buttonMenu);
 		menuButtons.leaderboards = Hidden("LeaderboardsButton", ui.buttonMenu);

@@ -82,7 +82,12 @@ public static class Program {
 			MethodInfo found = receiver.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (argument == null ? 0 : 1));
 			if (found != null) {
 				object[] args = argument == null ? null : new[] { Convert.ChangeType(argument, found.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-				found.Invoke(receiver, args);
+				try {
+					found.Invoke(receiver, args);
+				} catch (TargetInvocationException e) {
+					// As Unity logs an exception thrown by a button's handler and goes on.
+					Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+				}
 				return true;
 			}
 		}

@@ -31,7 +31,7 @@ public class MainMenuButtons : MonoBehaviour {
 	}
 
 	public void ButtonRemoveAds(){
-
+		UIController.GetInstance().ShowLoadingIAPCanvas();
 		Unibiller.initiatePurchase("com.ixbedor.cosmo.removeads",string.Empty);
 	}
 

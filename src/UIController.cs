@@ -160,14 +160,14 @@ public class UIController : MonoBehaviour
             }
             else if (gameOverCanvas.activeSelf)
                 TryAgain();
-            else if (inGameCanvas.activeSelf)
-                ShowPause();
-            else if (mainMenuCanvas.activeSelf)
-                Application.Quit();
             else if (tutorialCanvas.activeSelf)
                 BackButtonNotAvailable();
             else if (reviveCanvas.activeSelf)
                 BackButtonNotAvailable();
+            else if (inGameCanvas.activeSelf)
+                ShowPause();
+            else if (mainMenuCanvas.activeSelf)
+                Application.Quit();
             else
                 BackButtonNotAvailable();
         }

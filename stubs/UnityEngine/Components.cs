@@ -16,7 +16,7 @@ namespace UnityEngine {
 				return null;
 			}
 		}
-		// After Update: OnBecameVisible once for an object with an enabled Renderer whose position first lies in the orthographic view.
+		// After Update: OnBecameVisible for an object with an enabled Renderer whose position comes into the orthographic view (again after leaving it, as in Unity).
 		internal static void CheckVisible() {
 			Camera cam = main;
 			if (cam is null) return;
@@ -28,7 +28,8 @@ namespace UnityEngine {
 					if (k is not Renderer r || !r.enabled || r.destroyed) continue;
 					Vector3 p = g.transform.position;
 					r.isVisible = Math.Abs(p.x - c.x) <= w && Math.Abs(p.y - c.y) <= h;
-					if (r.isVisible && !r.seen) { r.seen = true; Engine.SendAll(g, "OnBecameVisible", null); }
+					if (r.isVisible && !r.seen) Engine.SendAll(g, "OnBecameVisible", null);
+					r.seen = r.isVisible;
 				}
 			}
 		}

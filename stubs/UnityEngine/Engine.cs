@@ -84,7 +84,7 @@ namespace UnityEngine {
 			foreach (GameObject g in objects.ToArray()) if (g.transform.par is null) DestroyNow(g);
 			objects.Clear(); scripts.Clear(); destroys.Clear(); invokes.Clear(); levels.Clear(); Exceptions.Clear();
 			Resources.registered.Clear();
-			PlayerPrefs.Use(null);
+			PlayerPrefs.Use(null); PlayerPrefs.data.Clear();
 			Time.t = Time.ut = Time.lvl = fixedAcc = 0;
 			Time.deltaTime = 0;
 			Time.timeScale = 1;
@@ -254,15 +254,17 @@ namespace UnityEngine {
 	}
 
 	public static class PlayerPrefs {
-		static Dictionary<string, object> data = new Dictionary<string, object>();
+		internal static Dictionary<string, object> data = new Dictionary<string, object>();
 		static string file;
 		static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
 		// File: three lines an entry: type (int, float, string), key, value (backslash, newline and CR escaped).
 		internal static void Use(string path) {
 			file = path;
+			// No file: prefs stay in memory as they are (a test sets them before booting); Reset clears them.
+			if (path == null) return;
 			data.Clear();
-			if (path == null || !File.Exists(path)) return;
+			if (!File.Exists(path)) return;
 			string[] l = File.ReadAllLines(path);
 			for (int i = 0; i + 2 < l.Length; i += 3) {
 				string v = l[i + 2];

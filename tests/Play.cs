@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using CodeStage.AntiCheat.ObscuredTypes;
+using GoogleMobileAds.Api;
+using I2.Loc;
+using UnityEngine;
+using Xunit;
+
+// The engine's scene is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the start's own scene with typed commands, from a fresh app start each test.
+/// </summary>
+public abstract class Play {
+
+	protected Play() {
+		Engine.Reset();
+		UnityEngine.Random.InitState(7);
+		UIController.IsShowButton = true;
+		UIController.IsCreate = true;
+		UnibillKosmo.isInit = false;
+		LocalizationManager.CurrentLanguage = "English";
+		foreach (FieldInfo f in typeof(Unibiller).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))) {
+			f.SetValue(null, null);
+		}
+		typeof(RewardBasedVideoAd).GetField("loaded", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(RewardBasedVideoAd.Instance, false);
+	}
+
+	/// <summary>Starts the app; prefs set before it are what a previous session saved.</summary>
+	protected void Start() {
+		Program.Boot(null);
+	}
+
+	/// <summary>Starts the app as a player who has finished the tutorial before.</summary>
+	protected void StartAfterTutorial() {
+		ObscuredPrefs.SetBool("TutorialDone", true);
+		Start();
+	}
+
+	protected static void Do(params string[] commands) {
+		foreach (string command in commands) {
+			Assert.True(Program.Execute(command), command);
+		}
+	}
+
+	protected static GameObject Find(string name) {
+		return Engine.SceneObjects.First(o => o.name == name);
+	}
+
+	protected static bool Shows(string name) {
+		return Find(name).activeInHierarchy;
+	}
+
+	protected static GameObject PlayerObject => PlayerSpawner.player;
+	protected static PlayerController Player => PlayerSpawner.player.GetComponent<PlayerController>();
+	protected static GameController Game => GameController.GetInstance();
+	protected static int Coins => ObscuredPrefs.GetInt("coins");
+
+	protected static AudioClip LastSound => SoundController.GetInstance().GetComponent<AudioSource>().lastPlayed;
+
+	/// <summary>Waits until the condition holds, at most the given game seconds.</summary>
+	protected static bool WaitFor(Func<bool> condition, float seconds = 10f) {
+		for (int frame = 0; frame < seconds * 60; frame++) {
+			if (condition()) {
+				return true;
+			}
+			Engine.Step();
+		}
+		return condition();
+	}
+}
