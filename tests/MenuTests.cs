@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
 using UnityEngine;
@@ -7,19 +6,6 @@ using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests : Play {
-
-	// Plays the commands and returns what they printed.
-	static string Printed(params string[] commands) {
-		TextWriter saved = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try {
-			Do(commands);
-		} finally {
-			Console.SetOut(saved);
-		}
-		return output.ToString();
-	}
 
 	static Sprite SoundIcon => Find("SoundButton").GetComponent<Image>().sprite;
 	static string MarkText => Find("HighScoreMark").GetComponent<HighScoreMark>().text.GetComponent<Text>().text;
@@ -38,11 +24,11 @@ public class MenuTests : Play {
 		Do("click OptionsCanvas OptionSound");
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.Equal("soundOn", SoundIcon.name);
-		string printed = Printed("click OptionsCanvas OptionOtherGames", "click OptionsCanvas OptionCredits");
+		string printed = Printed(() => Do("click OptionsCanvas OptionOtherGames", "click OptionsCanvas OptionCredits"));
 		Assert.Contains("OpenURL: http://www.amazon.com/gp/mas/dl/android?p=com.ixbedor.cosmo&showAll=1", printed);
 		Assert.Contains("OpenURL: http://www.ixbedor.com/", printed);
 		Do("click LoadingIAPCanvas SetActive True");
-		Assert.Contains("Transactions restored.", Printed("click OptionsCanvas OptionRestore"));
+		Assert.Contains("Transactions restored.", Printed(() => Do("click OptionsCanvas OptionRestore")));
 		Assert.False(Shows("LoadingIAPCanvas"));
 		Do("click OptionsCanvas Close", "wait 0.4");
 		Assert.True(Shows("OptionsCanvas"));
@@ -209,7 +195,7 @@ public class MenuTests : Play {
 		Assert.Equal(videoLoaded, AdsController.GetInstance().IsRewardedVideoAvailable());
 		Assert.True(Shows("Locked"));
 		Assert.False(Shows("Unlocked"));
-		string printed = Printed("click CheckpointCanvas StartCheckpoint", "wait 0.3");
+		string printed = Printed(() => Do("click CheckpointCanvas StartCheckpoint", "wait 0.3"));
 		Assert.Equal(videoLoaded, printed.Contains("Ad: showing rewarded video"));
 		Assert.Equal(videoLoaded, Game.IsGameStarted());
 		Assert.Equal(videoLoaded, PlayerObject.transform.position.y > 10f);
@@ -244,7 +230,7 @@ public class MenuTests : Play {
 	[Fact]
 	public void LeaderboardsAndAchievementsOpen() {
 		StartAfterTutorial();
-		string printed = Printed("click MainMenuCanvas ButtonLeaderboards", "click MainMenuCanvas ButtonAchievements");
+		string printed = Printed(() => Do("click MainMenuCanvas ButtonLeaderboards", "click MainMenuCanvas ButtonAchievements"));
 		Assert.Contains("Social: ShowLeaderboardUI", printed);
 		Assert.Contains("Social: ShowAchievementsUI", printed);
 		Assert.Empty(Engine.Exceptions);

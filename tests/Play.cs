@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -43,6 +44,19 @@ public abstract class Play {
 		foreach (string command in commands) {
 			Assert.True(Program.Execute(command), command);
 		}
+	}
+
+	/// <summary>What the engine and the game printed while it played.</summary>
+	protected static string Printed(Action play) {
+		TextWriter saved = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try {
+			play();
+		} finally {
+			Console.SetOut(saved);
+		}
+		return output.ToString();
 	}
 
 	protected static GameObject Find(string name) {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -10,18 +9,6 @@ using Xunit;
 public class ServiceTests : Play {
 
 	const string Golden = "com.ixbedor.cosmo.golden";
-
-	static string Out(Action a) {
-		TextWriter old = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try {
-			a();
-		} finally {
-			Console.SetOut(old);
-		}
-		return w.ToString();
-	}
 
 	// Starts a run, puts the player at p still, and waits for the revive or game-over screen.
 	static void Die(Vector3 p, string screen = "GameOverCanvas") {
@@ -68,8 +55,8 @@ public class ServiceTests : Play {
 	public void BannerASecondAfterReloadUnlessAdsRemoved(string method, bool removed) {
 		ObscuredPrefs.SetBool("AdsRemoved", removed);
 		StartAfterTutorial();
-		string early = Out(() => Do("click UIController " + method, "wait 0.9"));
-		string late = Out(() => Do("wait 0.2"));
+		string early = Printed(() => Do("click UIController " + method, "wait 0.9"));
+		string late = Printed(() => Do("wait 0.2"));
 		Assert.DoesNotContain("Ad: showing banner", early);
 		Assert.Equal(!removed, late.Contains("Ad: showing banner"));
 		Assert.Empty(Engine.Exceptions);
@@ -82,7 +69,7 @@ public class ServiceTests : Play {
 		Do("click UIController TryAgain", "wait 0.5");
 		Die(new Vector3(0, 8, 0));
 		Assert.Equal(0, ObscuredPrefs.GetInt("GamesSinceInterstitial"));
-		Assert.Contains("Ad: showing interstitial", Out(() => Assert.True(WaitFor(() => Time.timeScale == 0, 2))));
+		Assert.Contains("Ad: showing interstitial", Printed(() => Assert.True(WaitFor(() => Time.timeScale == 0, 2))));
 		Assert.Equal(0, AudioListener.volume);
 		Do("wait 0.1");
 		Assert.Equal(1, Time.timeScale);
@@ -102,7 +89,7 @@ public class ServiceTests : Play {
 		if (request) {
 			Do("click UIController TryAgain", "wait 0.5");
 		}
-		string log = Out(() => { Die(new Vector3(0, 8, 0)); Do("wait 1.5"); });
+		string log = Printed(() => { Die(new Vector3(0, 8, 0)); Do("wait 1.5"); });
 		Assert.DoesNotContain("Ad: showing interstitial", log);
 		Assert.Equal(after, ObscuredPrefs.GetInt("GamesSinceInterstitial"));
 		Assert.Equal(1, Time.timeScale);
@@ -116,7 +103,7 @@ public class ServiceTests : Play {
 		Do("wait 0.1");
 		Assert.True(ads.IsRewardedVideoAvailable());
 		Die(new Vector3(0, 15, 0), "ReviveCanvas");
-		Assert.Contains("Ad: showing rewarded video", Out(() => ReviveCanvas.GetInstance().Revive()));
+		Assert.Contains("Ad: showing rewarded video", Printed(() => ReviveCanvas.GetInstance().Revive()));
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal(0, AudioListener.volume);
 		Engine.Step();
@@ -219,7 +206,7 @@ public class ServiceTests : Play {
 	public void PurchaseAfterReloadGrantsOnceInTheNewScene() {
 		StartAfterTutorial();
 		Do("click UIController HomePage", "wait 0.5");
-		string log = Out(() => Unibiller.CompletePurchaseForTest(Golden));
+		string log = Printed(() => Unibiller.CompletePurchaseForTest(Golden));
 		Assert.Single(Regex.Matches(log, "GOLDEN KOSMO successfully unlocked"));
 		Do("wait 0.1");
 		Assert.Equal("skin30(Clone)", PlayerObject.name);
