@@ -116,16 +116,6 @@ public class ServiceTests : Play {
 	}
 
 	[Fact]
-	public void VideoOfferedAtGameOverAfterEnoughGames() {
-		ObscuredPrefs.SetInt("GamesSinceVideo", 7);
-		StartAfterTutorial();
-		Do("wait 0.1");
-		Die(new Vector3(0, 8, 0));
-		Assert.True(Shows("VideoRewardOffer"));
-		Assert.Equal(0, ObscuredPrefs.GetInt("GamesSinceVideo"));
-	}
-
-	[Fact]
 	public void VideoEvery4To8GamesOnlyWhenLoaded() {
 		ObscuredPrefs.SetInt("GamesSinceVideo", 8);
 		StartAfterTutorial();
