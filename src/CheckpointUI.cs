@@ -12,10 +12,6 @@ public class CheckpointUI : MonoBehaviour {
 
 	private static CheckpointUI instance;
 
-	void Awake() {
-		instance = this;
-	}
-
 	void OnEnable() {
 		CheckCheckpointUnlock();
 	}

@@ -7,10 +7,6 @@ public class SkinActionButton : MonoBehaviour {
 
 	private static SkinActionButton instance;
 
-	void Awake() {
-		instance = this;
-	}
-
 	public void ChangeBuyToSelect() {
 		buyButton.SetActive(false);
 		selectButton.SetActive(true);

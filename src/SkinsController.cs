@@ -7,10 +7,6 @@ public class SkinsController : MonoBehaviour {
 
 	private static SkinsController instance;
 
-	void Awake() {
-		instance = this;
-	}
-
 	/// <summary>
 	/// Skins 0 to 58 whose flag is set under the skin's number, as PlayerSpawner reads them.
 	/// </summary>

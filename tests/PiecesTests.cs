@@ -62,7 +62,7 @@ public class PiecesTests : Play {
 			x.limitLeft = -3;
 			x.limitRight = 3;
 			trail = new GameObject().AddComponent<ParticleSystem>();
-			trail.transform.SetParent(g.transform);
+			trail.transform.SetParent(g.transform, false);
 		});
 		Make(5, 0, g => {
 			Body(g);

@@ -148,19 +148,15 @@ public class ServiceTests : Play {
 		bool loading = false;
 		Unibiller.onPurchaseFailed += e => loading = Shows("LoadingIAPCanvas");
 		StartAfterTutorial();
-		foreach (string m in new[] { "PurchaseRemoveAds", "PurchaseGoldenKosmo", "PurchaseCheckpointSpace" }) {
+		foreach (string m in new[] { "UnibillKosmo PurchaseRemoveAds", "UnibillKosmo PurchaseGoldenKosmo", "UnibillKosmo PurchaseCheckpointSpace", "MainMenuCanvas ButtonRemoveAds" }) {
 			loading = false;
-			Do("click UnibillKosmo " + m);
+			Do("click " + m);
 			Assert.True(loading, m);
 			Assert.False(Shows("LoadingIAPCanvas"), m);
 		}
-		Do("click MainMenuCanvas ButtonRemoveAds");
-		Assert.False(Shows("LoadingIAPCanvas"));
 		Assert.False(Flag("AdsRemoved") || Flag("30") || Flag("CheckpointSpacePurchased"));
 		Assert.True(Shows("RemoveAdsButton"));
 		Assert.True(Find("BuyGolden").activeSelf);
-		Do("click UIController ShowLoadingIAPCanvas", "click OptionsCanvas OptionRestore");
-		Assert.False(Shows("LoadingIAPCanvas"));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -1,7 +1,9 @@
-// Stand-in for the Unibill billing plugin: the inventory's items and the events' arguments.
-namespace Unibill {
-	public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
+// Stand-in for the Unibill billing plugin: the biller's state, the inventory's items and the events' arguments.
+namespace Unibill.Impl {
+	public enum UnibillState { SUCCESS, CRITICAL_ERROR }
+}
 
+namespace Unibill {
 	public class PurchasableItem {
 		public string Id { get; }
 		public string name { get; }

@@ -25,27 +25,18 @@ public static class Unibiller {
 
 	public static void Initialise() {
 		TextAsset file = Resources.Load("unibillInventory.json") as TextAsset;
-		UnibillState state;
-		if (file == null) {
-			Debug.LogError("Unibill: no unibillInventory.json in Resources");
-			state = UnibillState.CRITICAL_ERROR;
-		} else {
-			try {
-				List<PurchasableItem> read = InventoryReader.Read(file.text, out int errors);
-				items = read.ToArray();
-				if (errors > 0) Debug.LogError("Unibill: " + errors + " inventory entries lack id, name or price");
-				state = errors > 0 ? UnibillState.SUCCESS_WITH_ERRORS : UnibillState.SUCCESS;
-			} catch (Exception e) when (e is JsonException || e is InvalidOperationException) {
-				Debug.LogError("Unibill: unreadable unibillInventory.json: " + e.Message);
-				state = UnibillState.CRITICAL_ERROR;
+		if (file != null) {
+			List<PurchasableItem> read = new List<PurchasableItem>();
+			foreach (JsonElement e in JsonDocument.Parse(file.text).RootElement.EnumerateArray()) {
+				read.Add(new PurchasableItem(e.GetProperty("id").GetString(), e.GetProperty("name").GetString(), e.GetProperty("price").GetString()));
 			}
+			items = read.ToArray();
 		}
-		onBillerReady?.Invoke(state);
+		onBillerReady?.Invoke(file == null ? UnibillState.CRITICAL_ERROR : UnibillState.SUCCESS);
 	}
 
 	public static void initiatePurchase(string id, string developerPayload) {
 		PurchasableItem item = Find(id);
-		if (item == null) { Debug.LogError("Unibill: unknown product " + id); return; }
 		Debug.Log("Unibill: purchase of " + id + " requested; billing unavailable (stand-in), no payment taken");
 		onPurchaseFailed?.Invoke(new PurchaseFailedEvent(item, "billing unavailable (stand-in)"));
 	}
@@ -62,7 +53,6 @@ public static class Unibiller {
 	// TEST ONLY: completes a purchase without any payment. Nothing in src/ or the host may call it.
 	public static void CompletePurchaseForTest(string id) {
 		PurchasableItem item = Find(id);
-		if (item == null) throw new ArgumentException("Unibill: unknown product " + id, nameof(id));
 		purchaseCounts[id] = GetPurchaseCount(item) + 1;
 		Debug.Log("Unibill: purchase of " + id + " completed by a test (no payment)");
 		onPurchaseCompleteEvent?.Invoke(new PurchaseEvent(item, string.Empty));

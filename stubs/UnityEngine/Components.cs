@@ -6,7 +6,6 @@ using System.Globalization;
 namespace UnityEngine {
 	public class Camera : Behaviour {
 		public float orthographicSize = 5;
-		public bool orthographic = true;
 		public int pixelWidth => Engine.ScreenWidth;
 		public int pixelHeight => Engine.ScreenHeight;
 		public static Camera main {
@@ -27,9 +26,9 @@ namespace UnityEngine {
 				foreach (Component k in g.comps.ToArray()) {
 					if (k is not Renderer r || !r.enabled || r.destroyed) continue;
 					Vector3 p = g.transform.position;
-					r.isVisible = Math.Abs(p.x - c.x) <= w && Math.Abs(p.y - c.y) <= h;
-					if (r.isVisible && !r.seen) Engine.SendAll(g, "OnBecameVisible", null);
-					r.seen = r.isVisible;
+					bool visible = Math.Abs(p.x - c.x) <= w && Math.Abs(p.y - c.y) <= h;
+					if (visible && !r.seen) Engine.SendAll(g, "OnBecameVisible", null);
+					r.seen = visible;
 				}
 			}
 		}
@@ -40,7 +39,6 @@ namespace UnityEngine {
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 		[NonSerialized] internal bool seen;
-		[field: NonSerialized] public bool isVisible { get; internal set; }
 	}
 	public class SpriteRenderer : Renderer {
 		public Sprite sprite;
@@ -58,7 +56,6 @@ namespace UnityEngine {
 		public float emissionRate = 10;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class AudioSource : Behaviour {
@@ -69,7 +66,6 @@ namespace UnityEngine {
 		public void Play() { lastPlayed = clip; isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastPlayed = clip; }
 	}
 	public class AudioListener : Behaviour {
 		public static float volume { get; set; } = 1;

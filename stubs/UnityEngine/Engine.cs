@@ -297,8 +297,6 @@ namespace UnityEngine {
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static bool HasKey(string key) => data.ContainsKey(key);
-		public static void DeleteKey(string key) { data.Remove(key); Save(); }
-		public static void DeleteAll() { data.Clear(); Save(); }
 	}
 
 	public static class Resources {

@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 		public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
 		public override int GetHashCode() => id;
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj) Engine.destroys.Add((obj, Time.t + t)); }
@@ -226,7 +225,7 @@ namespace UnityEngine {
 	}
 
 	// Positions ignore rotation (a 2D simplification): world = parent world + parent lossyScale * local, component-wise.
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Vector3 lp, ls = Vector3.one;
 		internal Quaternion lr = Quaternion.identity;
 		internal Transform par;
@@ -246,8 +245,6 @@ namespace UnityEngine {
 		public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
 		static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
-		public Transform parent { get => par; set => SetParent(value, true); }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) {
 			for (Transform t = p; t is not null; t = t.par) if (ReferenceEquals(t, this)) return;
 			bool was = go.live;
@@ -262,7 +259,6 @@ namespace UnityEngine {
 		public Transform root { get { Transform t = this; while (t.par is not null) t = t.par; return t; } }
 		public int childCount => kids.Count;
 		public Transform GetChild(int index) => kids[index];
-		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 	}
 
 	public class RectTransform : Transform {

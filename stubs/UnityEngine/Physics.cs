@@ -20,7 +20,7 @@ namespace UnityEngine {
 		}
 	}
 	public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+	public class BoxCollider2D : Collider2D { public Vector2 size = new Vector2(1, 1); }
 
 	public class PhysicsMaterial2D : Object { }
 
@@ -39,7 +39,6 @@ namespace UnityEngine {
 	public class HingeJoint2D : Behaviour {
 		public Vector2 anchor, connectedAnchor;
 		public JointMotor2D motor;
-		public bool useMotor;
 	}
 
 	internal static class Physics2D {

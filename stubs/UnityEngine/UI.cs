@@ -19,9 +19,7 @@ namespace UnityEngine.UI {
 		public Sprite sprite;
 		public float fillAmount = 1;
 	}
-	public class Button : MonoBehaviour {
-		public bool interactable = true;
-	}
+	public class Button : MonoBehaviour { }
 
 	public abstract class BaseMeshEffect : MonoBehaviour {
 		protected Graphic graphic => GetComponent<Graphic>();

@@ -1,5 +1,5 @@
 // Small working replacement for the iTween plugin, written for this project: MoveTo ("position" as Vector3 or Transform, "path", "time", "easetype", "looptype", "movetopath", "oncomplete"), ShakePosition ("x", "y", "time"), DrawLine, Hash.
-// Tweens run in Update on Time.deltaTime (frozen while timeScale is 0). Ease curves: linear, easeInSine, easeOutSine, easeInOutSine;
+// Tweens run in Update on Time.deltaTime (frozen while timeScale is 0). Ease curves: linear and easeOutSine;
 // every other EaseType name (and an unknown name string) moves linearly. Paths run straight from point to point, time split by segment length.
 using System;
 using System.Collections;
@@ -13,13 +13,13 @@ public class iTween : MonoBehaviour {
 		easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
 		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
 		easeInCirc, easeOutCirc, easeInOutCirc, easeInBounce, easeOutBounce, easeInOutBounce,
-		easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic, punch
+		easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic
 	}
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, loop }
 
 	static readonly List<iTween> running = new List<iTween>();
 
-	bool shake, started, stopped, reverse, moveToPath;
+	bool shake, started, stopped, moveToPath;
 	float duration, elapsed, shakeX, shakeY;
 	EaseType ease;
 	LoopType loop;
@@ -29,7 +29,6 @@ public class iTween : MonoBehaviour {
 
 	public static Hashtable Hash(params object[] args) {
 		Hashtable table = new Hashtable(StringComparer.OrdinalIgnoreCase);
-		if (args.Length % 2 != 0) Debug.LogError("iTween.Hash: odd number of arguments; the last is ignored");
 		for (int i = 0; i + 1 < args.Length; i += 2) table[args[i]] = args[i + 1];
 		return table;
 	}
@@ -67,21 +66,12 @@ public class iTween : MonoBehaviour {
 		tween.shakeX = Mathf.Abs(Number(args, "x", 0f));
 		tween.shakeY = Mathf.Abs(Number(args, "y", 0f));
 		tween.duration = Number(args, "time", 1f);
-		tween.onComplete = args["oncomplete"] as string;
 		running.Add(tween);
 	}
 
 	public static void DrawLine(Transform[] line, Color color) {
-		if (line == null) return;
-		Vector3[] points = new Vector3[line.Length];
-		for (int i = 0; i < line.Length; i++) points[i] = line[i] != null ? line[i].position : Vector3.zero;
-		DrawLine(points, color);
-	}
-
-	public static void DrawLine(Vector3[] line, Color color) {
-		if (line == null || line.Length < 2) return;
 		Gizmos.color = color;
-		for (int i = 1; i < line.Length; i++) Gizmos.DrawLine(line[i - 1], line[i]);
+		for (int i = 1; i < line.Length; i++) Gizmos.DrawLine(line[i - 1].position, line[i].position);
 	}
 
 	// Ends the running move (or shake) tween on the object; a stopped shake puts the object back first.
@@ -111,12 +101,7 @@ public class iTween : MonoBehaviour {
 	}
 
 	static float Curve(EaseType ease, float t) {
-		switch (ease) {
-			case EaseType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-			case EaseType.easeInOutSine: return (1f - Mathf.Cos(t * Mathf.PI)) / 2f;
-			default: return t;
-		}
+		return ease == EaseType.easeOutSine ? Mathf.Sin(t * Mathf.PI / 2f) : t;
 	}
 
 	void Update() {
@@ -130,15 +115,13 @@ public class iTween : MonoBehaviour {
 		}
 		if (elapsed >= duration) {
 			if (loop == LoopType.none || duration <= 0f) {
-				Place(reverse ? 0f : 1f);
+				Place(1f);
 				if (loop == LoopType.none) Finish();
 				return;
 			}
 			elapsed %= duration;
-			if (loop == LoopType.pingPong) reverse = !reverse;
 		}
-		float t = elapsed / duration;
-		Place(Curve(ease, reverse ? 1f - t : t));
+		Place(Curve(ease, elapsed / duration));
 	}
 
 	void Begin() {
