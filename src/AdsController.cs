@@ -90,8 +90,11 @@ public class AdsController : MonoBehaviour {
 	}
 
 	public void ShowRewardedVideoCoins(){
+		bool videoAvailable = IsRewardedVideoAvailable ();
 		ShowRewardedVideo ();
-		ObscuredPrefs.SetInt ("coins", ObscuredPrefs.GetInt ("coins") + GetCoinReward ());
+		if (videoAvailable) {
+			ObscuredPrefs.SetInt ("coins", ObscuredPrefs.GetInt ("coins") + GetCoinReward ());
+		}
 	}
 
 	public void ShowRewardedVideoCheckpoint(){

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
 using UnityEngine;
@@ -38,9 +39,13 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void LanguageRelabelsTheHighScoreMark() {
+	public void LanguageRelabelsTheHighScoreMarkAndIsKept() {
+		string prefs = Path.Combine(Path.GetTempPath(), "language-test-prefs.txt");
+		File.Delete(prefs);
+		Engine.UsePrefsFile(prefs);
 		ObscuredPrefs.SetInt("HighScore", 30);
-		StartAfterTutorial();
+		ObscuredPrefs.SetBool("TutorialDone", true);
+		Program.Boot(prefs);
 		Assert.True(Shows("HighScoreMark"));
 		Assert.Equal(30f, Find("HighScoreMark").transform.position.y);
 		Assert.Equal("BEST", MarkText);
@@ -51,6 +56,10 @@ public class MenuTests : Play {
 		Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
 		Assert.Equal("MEJOR", MarkText);
 		Assert.Empty(Engine.Exceptions);
+		NewProcess();
+		Program.Boot(prefs);
+		Assert.Equal("MEJOR", MarkText);
+		File.Delete(prefs);
 	}
 
 	[Fact]
@@ -222,7 +231,7 @@ public class MenuTests : Play {
 	[Fact]
 	public void CoinsVideoAdds40() {
 		StartAfterTutorial();
-		Do("wait 0.1", "click AdsController ShowRewardedVideoCoins", "wait 0.1");
+		Do("wait 0.1", "click AdsController ShowRewardedVideoCoins", "click AdsController ShowRewardedVideoCoins", "wait 0.1");
 		Assert.Equal(40, Coins);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -43,6 +43,7 @@ public class PiecesTests : Play {
 		Obstacle m = null, x = null;
 		ParticleSystem trail = null;
 		HingeJoint2D hinge = null;
+		Transform rotator = null;
 		Make(0, 10, g => {
 			Body(g);
 			g.transform.localScale = new Vector3(2, 1, 1);
@@ -68,19 +69,27 @@ public class PiecesTests : Play {
 			Body(g);
 			g.AddComponent<BoxCollider2D>();
 			hinge = g.AddComponent<HingeJoint2D>();
+			rotator = g.transform;
 			var r = g.AddComponent<Obstacle>();
 			r.isRotator = true;
-			r.rotateRadius = 2;
+			r.rotateRadius = 1;
+			r.rotateSpeed = 90;
 			r.particleCollision = Engine.CreatePrefab("Spark");
 		});
 		var ball = new GameObject { tag = "Player" };
-		ball.transform.position = new Vector3(5, 2, 0);
-		ball.AddComponent<Rigidbody2D>();
+		// Where the rotator comes after a quarter turn.
+		ball.transform.position = new Vector3(7, 0, 0);
+		ball.AddComponent<Rigidbody2D>().gravityScale = 0;
 		ball.AddComponent<CircleCollider2D>();
 		float low = 10, high = 10, last = 0;
 		var legs = new List<float>();
 		for (int i = 0; i < 1200; i++) {
 			Engine.Step();
+			if (i == 59) {
+				// One second: a quarter turn round the placed point, at its radius.
+				Assert.Equal(1f, Vector3.Distance(rotator.position, new Vector3(5, 0, 0)), 4);
+				Assert.True(Vector3.Distance(rotator.position, new Vector3(6, 0, 0)) < 0.05f);
+			}
 			// Relative limits 9..11; the sprite faces the way it goes.
 			Assert.True(m.GetComponent<Rigidbody2D>().velocity.x * m.transform.localScale.x > 0);
 			low = Mathf.Min(low, m.transform.position.y);
@@ -98,8 +107,8 @@ public class PiecesTests : Play {
 		Assert.Equal((9f, 11f), (low, high));
 		Assert.Equal(new[] { 5f, 10 }, legs.Distinct().Order());
 		Assert.DoesNotContain(Enumerable.Range(2, legs.Count - 2), i => legs[i] == legs[i - 1] && legs[i] == legs[i - 2]);
-		Assert.Equal((new Vector2(0, 2), new Vector2(5, 0), 100f, 10000f), (hinge.anchor, hinge.connectedAnchor, hinge.motor.motorSpeed, hinge.motor.maxMotorTorque));
-		Assert.Equal(new Vector3(5, 0.5f, 0), Assert.Single(Engine.SceneObjects, o => o.name == "Spark(Clone)").transform.position);
+		Assert.Equal((new Vector2(0, 1), new Vector2(5, 0), 90f, 10000f), (hinge.anchor, hinge.connectedAnchor, hinge.motor.motorSpeed, hinge.motor.maxMotorTorque));
+		Assert.True(Vector3.Distance(new Vector3(6.5f, 0, 0), Find("Spark(Clone)").transform.position) < 0.01f);
 		Assert.Empty(Engine.Exceptions);
 	}
 

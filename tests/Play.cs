@@ -17,12 +17,17 @@ using Xunit;
 public abstract class Play {
 
 	protected Play() {
+		NewProcess();
+	}
+
+	/// <summary>What a new process of the app starts with: no scene, no prefs, statics as loaded.</summary>
+	protected static void NewProcess() {
 		Engine.Reset();
 		UnityEngine.Random.InitState(7);
 		UIController.IsShowButton = true;
 		UIController.IsCreate = true;
 		UnibillKosmo.isInit = false;
-		LocalizationManager.CurrentLanguage = "English";
+		typeof(LocalizationManager).GetField("currentLanguage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		foreach (FieldInfo f in typeof(Unibiller).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))) {
 			f.SetValue(null, null);
 		}

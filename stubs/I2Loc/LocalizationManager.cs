@@ -1,4 +1,5 @@
 // Small working replacement for I2 Localization's LocalizationManager, written for this project: reads the terms file src/Resources/I2Terms.csv (plain CSV, no quoting: header "Term,English,<languages>", then a term a row).
+// The chosen language is kept in PlayerPrefs under "I2 Language" and read back on the first use after a start.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,13 +7,24 @@ namespace I2.Loc {
 	public static class LocalizationManager {
 		const string TermsFile = "I2Terms";
 		const string DefaultLanguage = "English";
+		const string LanguageKey = "I2 Language";
 		static List<string> languages;
 		static Dictionary<string, string[]> terms;
-		static string currentLanguage = DefaultLanguage;
+		static string currentLanguage;
 
 		public static string CurrentLanguage {
-			get { return currentLanguage; }
-			set { if (HasLanguage(value)) currentLanguage = value; }
+			get {
+				if (currentLanguage == null) {
+					string saved = PlayerPrefs.GetString(LanguageKey, DefaultLanguage);
+					currentLanguage = HasLanguage(saved) ? saved : DefaultLanguage;
+				}
+				return currentLanguage;
+			}
+			set {
+				if (!HasLanguage(value)) return;
+				currentLanguage = value;
+				PlayerPrefs.SetString(LanguageKey, value);
+			}
 		}
 
 		public static bool HasLanguage(string language) {
@@ -25,7 +37,7 @@ namespace I2.Loc {
 			Load();
 			string[] row;
 			if (term == null || !terms.TryGetValue(term, out row)) return term;
-			string text = Cell(row, languages.IndexOf(currentLanguage));
+			string text = Cell(row, languages.IndexOf(CurrentLanguage));
 			if (string.IsNullOrEmpty(text)) text = Cell(row, languages.IndexOf(DefaultLanguage));
 			return string.IsNullOrEmpty(text) ? term : text;
 		}

@@ -57,6 +57,7 @@ namespace UnityEngine {
 		Vector3 e;
 		public static Quaternion identity => new Quaternion();
 		public static Quaternion Euler(float x, float y, float z) => new Quaternion { e = new Vector3(x, y, z) };
+		internal float z => e.z;
 		internal Quaternion Inverse() => Euler(-e.x, -e.y, -e.z);
 		public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(a.e.x + b.e.x, a.e.y + b.e.y, a.e.z + b.e.z);
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity itself): plain, minimal, nothing drawn or heard. Plain 2D physics, no rotation.
+// Stand-in for the Unity engine (not Unity itself): plain, minimal, nothing drawn or heard. Plain 2D physics; only a hinge joint turns a body.
 using System;
 using System.Collections.Generic;
 
@@ -51,6 +51,8 @@ namespace UnityEngine {
 				if (!g.live) continue;
 				foreach (Component c in g.comps.ToArray()) {
 					if (c is Rigidbody2D rb) {
+						HingeJoint2D hinge = g.GetComponent<HingeJoint2D>();
+						if (hinge is not null && hinge.on) { Turn(rb.transform, hinge, dt); continue; }
 						if (!rb.isKinematic) rb.velocity.y += -9.81f * rb.gravityScale * dt;
 						g.transform.position += (Vector3)(rb.velocity * dt);
 					}
@@ -98,6 +100,13 @@ namespace UnityEngine {
 				}
 			pairs = now;
 			foreach (Action e in events) e();
+		}
+
+		// A hinge holds the body's anchor at connectedAnchor (world) and its motor turns the body about it.
+		static void Turn(Transform t, HingeJoint2D hinge, float dt) {
+			float z = t.rotation.z + hinge.motor.motorSpeed * dt, a = z * Mathf.PI / 180, cos = Mathf.Cos(a), sin = Mathf.Sin(a);
+			t.rotation = Quaternion.Euler(0, 0, z);
+			t.position = hinge.connectedAnchor - new Vector2(hinge.anchor.x * cos - hinge.anchor.y * sin, hinge.anchor.x * sin + hinge.anchor.y * cos);
 		}
 
 		static Collision2D Hit(Shape other, Vector2 point) => new Collision2D {
