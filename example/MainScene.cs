@@ -17,7 +17,7 @@ public static class MainScene {
 
 	public static void Register() {
 		Engine.RegisterResource("Characters/kosmo1", Character("kosmo1"));
-		foreach (int skin in new[] { 1, 2, 30 }) {
+		for (int skin = 1; skin <= 58; skin++) {
 			Engine.RegisterResource("Characters/skin" + skin, Character("skin" + skin));
 		}
 		Engine.RegisterResource("WallParticle", Particle("WallParticle"));

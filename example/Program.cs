@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public static class Program {
@@ -49,6 +50,10 @@ public static class Program {
 			case "wait":
 				Engine.Run(Number(words[1]));
 				return true;
+			case "look":
+				return Look(words[1]);
+			case "drag":
+				return Drag(words[1], Number(words[2]));
 			case "background":
 			case "foreground":
 				Engine.ApplicationPause(words[0] == "background");
@@ -57,7 +62,7 @@ public static class Program {
 				Console.WriteLine("unknown command: " + line);
 				return false;
 			}
-		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException) {
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException) {
 			Console.WriteLine("bad command: " + line);
 			return false;
 		}
@@ -73,9 +78,8 @@ public static class Program {
 	/// As a Button's OnClick: a public method of a component on the named object, or of the object.
 	/// </summary>
 	static bool Click(string objectName, string method, string argument) {
-		GameObject target = Engine.SceneObjects.Where(o => o.name == objectName).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		GameObject target = Named(objectName);
 		if (target == null) {
-			Console.WriteLine("unknown object: " + objectName);
 			return false;
 		}
 		foreach (object receiver in target.GetComponents<Component>().Cast<object>().Prepend(target)) {
@@ -93,6 +97,63 @@ public static class Program {
 		}
 		Console.WriteLine("unknown method: " + objectName + " " + method);
 		return false;
+	}
+
+	static GameObject Named(string objectName) {
+		GameObject found = Engine.SceneObjects.Where(o => o.name == objectName).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		if (found == null) {
+			Console.WriteLine("unknown object: " + objectName);
+		}
+		return found;
+	}
+
+	/// <summary>
+	/// Prints the object and its active children, indented by depth, with their Text's text and Image's sprite.
+	/// </summary>
+	static bool Look(string objectName) {
+		GameObject target = Named(objectName);
+		if (target != null) {
+			Print(target.transform, 0);
+		}
+		return target != null;
+	}
+
+	static void Print(Transform t, int depth) {
+		Text text = t.GetComponent<Text>();
+		Image image = t.GetComponent<Image>();
+		Console.WriteLine(new string(' ', 2 * depth) + t.gameObject.name + (text != null ? " text=\"" + text.text + "\"" : "")
+			+ (image != null && image.sprite != null ? " sprite=" + image.sprite.name : ""));
+		for (int i = 0; i < t.childCount; i++) {
+			if (t.GetChild(i).gameObject.activeSelf) {
+				Print(t.GetChild(i), depth + 1);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A finger drags a scroll view whose content is the named object: BeginDrag on the handler above it,
+	/// the content's anchored x moves by dx over a quarter second of frames, then EndDrag.
+	/// </summary>
+	static bool Drag(string objectName, float dx) {
+		RectTransform content = Named(objectName)?.GetComponent<RectTransform>();
+		MonoBehaviour handler = content == null ? null : Engine.SceneObjects.SelectMany(o => o.GetComponents<MonoBehaviour>())
+			.FirstOrDefault(m => m.GetType().GetMethod("BeginDrag") != null && Holds(m.transform, content));
+		if (handler == null) {
+			Console.WriteLine("nothing to drag: " + objectName);
+			return false;
+		}
+		handler.GetType().GetMethod("BeginDrag").Invoke(handler, null);
+		for (int frame = 0; frame < 15; frame++) {
+			content.anchoredPosition += new Vector2(dx / 15, 0);
+			Engine.Step();
+		}
+		handler.GetType().GetMethod("EndDrag").Invoke(handler, null);
+		Engine.Step();
+		return true;
+	}
+
+	static bool Holds(Transform t, Transform part) {
+		return Enumerable.Range(0, t.childCount).Any(i => t.GetChild(i) == part || Holds(t.GetChild(i), part));
 	}
 
 	public static string Status() {

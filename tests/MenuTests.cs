@@ -90,7 +90,7 @@ public class MenuTests : Play {
 
 	[Theory]
 	[InlineData(0, "skin1(Clone)", 1)]
-	[InlineData(7, "kosmo1(Clone)", 7)]
+	[InlineData(59, "kosmo1(Clone)", 59)]
 	public void SkinZeroAndSkinsWithoutPrefab(int skin, string spawned, int saved) {
 		StartAfterTutorial();
 		Do("click PlayerSpawner SelectPlayer " + skin);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity itself): plain, minimal, nothing drawn or heard. Components that hold values, assets, attributes.
+// Stand-in for the Unity engine (not Unity itself): plain, minimal, nothing drawn or heard (a sound played is printed). Components that hold values, assets, attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,9 +63,14 @@ namespace UnityEngine {
 		public float volume = 1;
 		public AudioClip lastPlayed;
 		public bool isPlaying { get; private set; }
-		public void Play() { lastPlayed = clip; isPlaying = true; }
+		public void Play() { Heard(clip); isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
+		public void PlayOneShot(AudioClip clip) { Heard(clip); }
+		// Nothing is heard: the sound is printed, unless the listener is muted.
+		void Heard(AudioClip played) {
+			lastPlayed = played;
+			if (AudioListener.volume > 0) Console.WriteLine("Sound: " + played?.name);
+		}
 	}
 	public class AudioListener : Behaviour {
 		public static float volume { get; set; } = 1;
