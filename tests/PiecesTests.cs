@@ -43,7 +43,6 @@ public class PiecesTests : Play {
 		Obstacle m = null, x = null;
 		ParticleSystem trail = null;
 		HingeJoint2D hinge = null;
-		Transform rotator = null;
 		Make(0, 10, g => {
 			Body(g);
 			g.transform.localScale = new Vector3(2, 1, 1);
@@ -69,7 +68,6 @@ public class PiecesTests : Play {
 			Body(g);
 			g.AddComponent<BoxCollider2D>();
 			hinge = g.AddComponent<HingeJoint2D>();
-			rotator = g.transform;
 			var r = g.AddComponent<Obstacle>();
 			r.isRotator = true;
 			r.rotateRadius = 1;
@@ -87,8 +85,8 @@ public class PiecesTests : Play {
 			Engine.Step();
 			if (i == 59) {
 				// One second: a quarter turn round the placed point, at its radius.
-				Assert.Equal(1f, Vector3.Distance(rotator.position, new Vector3(5, 0, 0)), 4);
-				Assert.True(Vector3.Distance(rotator.position, new Vector3(6, 0, 0)) < 0.05f);
+				Assert.Equal(1f, Vector3.Distance(hinge.transform.position, new Vector3(5, 0, 0)), 4);
+				Assert.True(Vector3.Distance(hinge.transform.position, new Vector3(6, 0, 0)) < 0.05f);
 			}
 			// Relative limits 9..11; the sprite faces the way it goes.
 			Assert.True(m.GetComponent<Rigidbody2D>().velocity.x * m.transform.localScale.x > 0);
