@@ -8,7 +8,7 @@ public class AdsAdmob : MonoBehaviour {
 	private static AdsAdmob _instance;
 
 	private BannerView bannerView;
-	private RewardBasedVideoAd rewardBasedVideo;
+	private RewardBasedVideoAd rewardBasedVideo = RewardBasedVideoAd.Instance;
 
 	private float deltaTime;
 	private bool isLoadingBanner;
@@ -93,6 +93,7 @@ public class AdsAdmob : MonoBehaviour {
 			bannerView.Destroy();
 		}
 		bannerView = null;
+		isLoadingBanner = false;
 	}
 
 	public void RequestBanner(){
@@ -116,8 +117,7 @@ public class AdsAdmob : MonoBehaviour {
 		// Called when the ad click caused the user to leave the application.
 		bannerView.OnAdLeavingApplication += HandleAdLeftApplication;
 		
-		// A banner view is created even when a load is already in progress, but LoadAd is then
-		// skipped for it.
+		// The earlier banner's load, if any, went with it, so the new banner loads.
 		if(!isLoadingBanner){
 			bannerView.LoadAd(CreateAdRequest());
 			isLoadingBanner = true;
@@ -236,13 +236,14 @@ public class AdsAdmob : MonoBehaviour {
 	public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
 	{
 		UnpauseGame();
+		AdsController.GetInstance ().HandleVideoClosed ();
 		// A fresh video is requested after each close so another is ready for the next offer.
 		RequestRewardBasedVideo();
 	}
 
 	public void HandleRewardBasedVideoRewarded(object sender, Reward args)
 	{
-
+		AdsController.GetInstance ().HandleVideoRewarded ();
 	}
 
 	public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)

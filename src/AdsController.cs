@@ -17,6 +17,8 @@ public class AdsController : MonoBehaviour {
 
 	const string APP_ONBOARD_ZONE_ID = "27";
 
+	Action videoReward;	// what the rewarded video being shown gives when it is watched to its end
+
 	void Awake () {
 		if (instance == null) {
 			instance = this;
@@ -86,19 +88,33 @@ public class AdsController : MonoBehaviour {
 	}
 
 	public void ShowRewardedVideoRevive(){
+		videoReward = RewardPlayer;
 		ShowRewardedVideo();
 	}
 
 	public void ShowRewardedVideoCoins(){
-		bool videoAvailable = IsRewardedVideoAvailable ();
+		videoReward = () => ObscuredPrefs.SetInt ("coins", ObscuredPrefs.GetInt ("coins") + GetCoinReward ());
 		ShowRewardedVideo ();
-		if (videoAvailable) {
-			ObscuredPrefs.SetInt ("coins", ObscuredPrefs.GetInt ("coins") + GetCoinReward ());
-		}
 	}
 
 	public void ShowRewardedVideoCheckpoint(){
+		videoReward = CheckpointUI.GetInstance ().StartRun;
 		ShowRewardedVideo ();
+	}
+
+	public void HandleVideoRewarded(){
+		if (videoReward != null) {
+			videoReward ();
+			videoReward = null;
+		}
+	}
+
+	public void HandleVideoClosed(){
+		// Closed before its reward, a revive's video was not watched: the revive countdown goes on.
+		if (videoReward == (Action)RewardPlayer) {
+			RewardedVideoError ();
+		}
+		videoReward = null;
 	}
 
 	void ShowRewardedVideo(){

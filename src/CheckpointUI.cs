@@ -23,16 +23,18 @@ public class CheckpointUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Without the purchase, a rewarded video is shown first and the run starts right after it,
+	/// Without the purchase, a rewarded video is shown first and the run starts with its reward,
 	/// as the revive does.
 	/// </summary>
 	public void StartCheckpoint() {
-		if (!ObscuredPrefs.GetBool("CheckpointSpacePurchased")) {
-			if (!AdsController.GetInstance().IsRewardedVideoAvailable()) {
-				return;
-			}
+		if (ObscuredPrefs.GetBool("CheckpointSpacePurchased")) {
+			StartRun();
+		} else if (AdsController.GetInstance().IsRewardedVideoAvailable()) {
 			AdsController.GetInstance().ShowRewardedVideoCheckpoint();
 		}
+	}
+
+	public void StartRun() {
 		UIController.GetInstance().HideCheckpoint();
 		GameController.GetInstance().StartGame();
 		PlayerController.GetInstance().CheckpointStart();

@@ -7,6 +7,10 @@ public class HighScoreMark : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
+        if (other.tag != "Player")
+        {
+            return;
+        }
         // The collider is turned off first so the celebration fires only once; the object lives 2
         // s for the effects.
         GetComponent<BoxCollider2D>().enabled = false;

@@ -79,6 +79,7 @@ public class LevelSpawner : MonoBehaviour {
 			SpawnModule(levelsSky3);
 		}
 		else if (score < 235){
+			firstSpaceModule = !firstSpaceSpawned;
 			SpawnModule(levelsSpace0);
 			
 		}
@@ -106,6 +107,7 @@ public class LevelSpawner : MonoBehaviour {
 		// Moves the spawner to 100 before spawning, so the section lands at 100 plus the current
 		// levelSize.
 		gameObject.transform.localPosition = new Vector3(0, 100, 0);
+		firstSpaceModule = !firstSpaceSpawned;
 		SpawnModule(levelsSpace0);
 	}
 

@@ -8,6 +8,9 @@ public class Milestone : MonoBehaviour {
 	public int id;
 
 	private void OnTriggerEnter2D(Collider2D other){
+		if(other.tag != "Player"){
+			return;
+		}
 		Debug.Log("Milestone reached "+id);
 		// Disabling the collider first stops the milestone from firing twice during its 2-second
 		// removal delay.

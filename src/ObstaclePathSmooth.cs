@@ -9,7 +9,7 @@ public class ObstaclePathSmooth : MonoBehaviour {
 	}
 	
 	void Start () {
-		iTween.MoveTo (this.gameObject, iTween.Hash ("path", iTweenPath.GetPath ("testPath"), 
+		iTween.MoveTo (this.gameObject, iTween.Hash ("path", iTweenPath.GetPath (path.pathName), 
 		                                             "time", timeToLoop,
 		                                             "easetype", iTween.EaseType.linear,
 		                                             "looptype", iTween.LoopType.loop, 

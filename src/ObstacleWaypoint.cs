@@ -49,7 +49,7 @@ public class ObstacleWaypoint : MonoBehaviour {
 					warning[rint].SetTrigger("Show");
 				}
 				currentWaypoint++;
-				if (currentWaypoint > waypoints.Length - 2) {
+				if (currentWaypoint > waypoints.Length - 1) {
 					currentWaypoint = 0;
 				}
 	}

@@ -81,13 +81,9 @@ public class ReviveCanvas : MonoBehaviour {
 
 	private void ReviveVideo(){
 		if (AdsController.GetInstance ().IsRewardedVideoAvailable ()) {
-			// ReviveFree runs right after the video is requested, without waiting for it to
-			// finish.
+			// The countdown waits for the video; its reward revives (AdsController.RewardPlayer).
+			stopTime = true;
 			AdsController.GetInstance ().ShowRewardedVideoRevive ();
-			UIController.GetInstance ().HideRevive ();
-			// give team revive after video
-
-			ReviveFree ();
 		} else {
 			// The error panel replaces the popup, but the timer keeps running, so the game still
 			// ends at waitTime.

@@ -430,9 +430,9 @@ public class UIController : MonoBehaviour
 
     public void ShowRevivedTap()
     {
+        revivedTapToPlayCanvas.SetActive(true);
         revivedTapAnimator.ResetTrigger("FadeOut");
         revivedTapAnimator.SetTrigger("FadeIn");
-        revivedTapToPlayCanvas.SetActive(true);
     }
 
     public void HideRevivedTap()

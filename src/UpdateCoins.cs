@@ -9,10 +9,12 @@ public class UpdateCoins : MonoBehaviour
     /// as 0.
     /// </summary>
     private int coinsAmount = -1;
+    private int fontSize;
 
     private void Awake()
     {
         coinsText = GetComponent<Text>();
+        fontSize = coinsText.fontSize;
     }
 
     private void Update()
@@ -30,6 +32,10 @@ public class UpdateCoins : MonoBehaviour
         if (coinsAmount > 9999)
         {
             coinsText.fontSize = 36;
+        }
+        else
+        {
+            coinsText.fontSize = fontSize;
         }
         coinsText.text = coinsAmount.ToString();
     }

@@ -181,6 +181,7 @@ public class MenuTests : Play {
 		Do("wait 0.1");
 		Assert.True(PlayerObject.GetComponent<Collider2D>().enabled);
 		Assert.Contains(Engine.SceneObjects, o => o.name.StartsWith("Space0-") && o.name.EndsWith("(Clone)") && o.transform.position.y >= 100f);
+		Assert.True(LevelSpawner.GetInstance().GetCheckpointPosition() > 100f);
 		for (int i = 0; i < 6; i++) {
 			Do("tap 480 500", "wait 0.3", "tap 160 500", "wait 0.3");
 		}
@@ -190,7 +191,7 @@ public class MenuTests : Play {
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Unpurchased: locked; the start needs a loaded video, shows it and then starts.
+	// Unpurchased: locked; the start needs a loaded video, shows it and starts with its reward.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -204,8 +205,10 @@ public class MenuTests : Play {
 		Assert.Equal(videoLoaded, AdsController.GetInstance().IsRewardedVideoAvailable());
 		Assert.True(Shows("Locked"));
 		Assert.False(Shows("Unlocked"));
-		string printed = Printed(() => Do("click CheckpointCanvas StartCheckpoint", "wait 0.3"));
+		string printed = Printed(() => CheckpointUI.GetInstance().StartCheckpoint());
 		Assert.Equal(videoLoaded, printed.Contains("Ad: showing rewarded video"));
+		Assert.False(Game.IsGameStarted()); // the run starts with the video's reward
+		Do("wait 0.3");
 		Assert.Equal(videoLoaded, Game.IsGameStarted());
 		Assert.Equal(videoLoaded, PlayerObject.transform.position.y > 10f);
 		Assert.Empty(Engine.Exceptions);
@@ -231,7 +234,10 @@ public class MenuTests : Play {
 	[Fact]
 	public void CoinsVideoAdds40() {
 		StartAfterTutorial();
-		Do("wait 0.1", "click AdsController ShowRewardedVideoCoins", "click AdsController ShowRewardedVideoCoins", "wait 0.1");
+		Do("wait 0.1");
+		AdsController.GetInstance().ShowRewardedVideoCoins();
+		Assert.Equal(0, Coins); // paid by the video's reward
+		Do("click AdsController ShowRewardedVideoCoins", "wait 0.1");
 		Assert.Equal(40, Coins);
 		Assert.Empty(Engine.Exceptions);
 	}

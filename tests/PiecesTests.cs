@@ -151,9 +151,15 @@ public class PiecesTests : Play {
 		}).transform;
 		Transform p = Make(0, 10, g => {
 			var t = g.AddComponent<iTweenPath>();
-			t.pathName = "testPath";
+			t.pathName = "loop";
 			t.nodes = new List<Vector3> { new(0, 10, 0), new(2, 10, 0), new(2, 12, 0) };
 			g.AddComponent<ObstaclePathSmooth>().timeToLoop = 2;
+		}).transform;
+		var ends = new[] { Make(10, 0, g => { }).transform, Make(14, 0, g => { }).transform };
+		Transform two = Make(10, 0, g => {
+			var k = g.AddComponent<ObstacleWaypoint>();
+			k.waypoints = ends;
+			k.speed = 4;
 		}).transform;
 		Transform mine = Make(20, 20, g => g.AddComponent<MineShake>()).transform;
 		Func<int, bool> warned = i => w[i].GetComponent<Animator>().IsTriggerSet("Show");
@@ -161,11 +167,13 @@ public class PiecesTests : Play {
 		// Mid leg to W1: easeOutSine at 0.71, linear would be 0.5.
 		Engine.Run(0.55f);
 		Assert.InRange(o.position.x, 2.6f, 3.1f);
+		Assert.InRange(two.position.x, 11.9f, 12.4f);
 		Assert.True(warned(1) && warned(2) && !warned(3));
 		Near(1, 10);
 		Engine.Run(1);
 		Near(2, 11);
 		Assert.InRange(o.position.y, 2.6f, 3.1f);
+		Assert.InRange(two.position.x, 11.6f, 12.1f); // back from the second end
 		Engine.Run(1);
 		Near(1, 10);
 		Assert.True(warned(3));

@@ -223,6 +223,12 @@ public class RunTests : Play {
 	[Fact]
 	public void MilestoneUnlocksItsSkinOnce() {
 		StartAfterTutorial();
+		GameObject rock = new GameObject("Rock"); // not the player: the milestone lets it through
+		rock.AddComponent<Rigidbody2D>();
+		rock.AddComponent<CircleCollider2D>();
+		rock.transform.position = Find("Milestone1").transform.position;
+		Engine.Step();
+		Assert.False(ObscuredPrefs.GetBool("Milestone1"));
 		Do("tap 480 500");
 		Climb(26);
 		Assert.True(ObscuredPrefs.GetBool("Milestone1") && ObscuredPrefs.GetBool("25"));

@@ -106,7 +106,9 @@ public class ServiceTests : Play {
 		Assert.Contains("Ad: showing rewarded video", Printed(() => ReviveCanvas.GetInstance().Revive()));
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal(0, AudioListener.volume);
+		Assert.True(ReviveController.GetInstance().canRevive); // revived by the video's reward, not before
 		Engine.Step();
+		Assert.False(ReviveController.GetInstance().canRevive);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(1, AudioListener.volume);
 		Assert.False(ads.IsRewardedVideoAvailable());
