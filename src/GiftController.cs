@@ -6,7 +6,7 @@ public class GiftController : MonoBehaviour
 {
     public static GiftController instance;
     public GameObject giftButton;
-    int COIN_REWARD;
+    int coinReward;
 
     DateTime lastGiftDate;
     DateTime nextGiftDate;
@@ -16,7 +16,7 @@ public class GiftController : MonoBehaviour
     }
     public int GetCoinReward()
     {
-        return COIN_REWARD;
+        return coinReward;
     }
 
 
@@ -32,14 +32,14 @@ public class GiftController : MonoBehaviour
         
         if (ObscuredPrefs.GetInt("GiftsOpened")==0)
         {
-            COIN_REWARD = 200;
+            coinReward = 200;
         }
         else
         {
             // The upper bound is exclusive, so this yields 6 to 14, a reward of 30 to 70 coins in
             // steps of 5.
             int reward = UnityEngine.Random.Range(6, 15);
-            COIN_REWARD =reward *5;
+            coinReward =reward *5;
         }
 
     }
@@ -52,7 +52,7 @@ public class GiftController : MonoBehaviour
 
     public void OpenGift()
     {
-        ObscuredPrefs.SetInt("coins", ObscuredPrefs.GetInt("coins") + COIN_REWARD);
+        ObscuredPrefs.SetInt("coins", ObscuredPrefs.GetInt("coins") + coinReward);
         ObscuredPrefs.SetInt("GiftsOpened", ObscuredPrefs.GetInt("GiftsOpened") + 1);
 
         // The count is raised first so the next wait uses the new total; the first opening starts

@@ -30,20 +30,20 @@ public class NotificationController : MonoBehaviour {
 	}
 
 	void Send24hNotification(){
-		string notification1 = notification_2;
+		string notification = notification_2;
 		string uri = string.Empty;
 		int delay =24;
 
 		int rint = UnityEngine.Random.Range (0, 2);
 		switch(rint){
 		case 1:
-			notification1 = notification_3;
+			notification = notification_3;
 			break;
 		}
 		
 		testNotification = new ELANNotification();              
 		testNotification.fullClassName = "com.unity3d.player.UnityPlayerNativeActivity";
-		testNotification.message = notification1;
+		testNotification.message = notification;
 		testNotification.title = "Kosmo Test";
 		testNotification.repetition = 0;
 		testNotification.delay = delay * 60;

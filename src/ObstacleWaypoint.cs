@@ -43,10 +43,9 @@ public class ObstacleWaypoint : MonoBehaviour {
 					"oncomplete", "MoveToWaypoint"
 				));
 				if(showsWarning){
-					int rint = currentWaypoint + 1;
-					if(rint > waypoints.Length - 1) rint 
-							= 0;
-					warning[rint].SetTrigger("Show");
+					int nextWaypoint = currentWaypoint + 1;
+					if(nextWaypoint > waypoints.Length - 1) nextWaypoint = 0;
+					warning[nextWaypoint].SetTrigger("Show");
 				}
 				currentWaypoint++;
 				if (currentWaypoint > waypoints.Length - 1) {

@@ -15,7 +15,7 @@ public class ParallaxFade : MonoBehaviour {
 	public float fadeOutStop;
 
 	private SpriteRenderer sr;
-	private float temp;
+	private float progress;
 	private float alfa;
 
 	void Awake(){
@@ -29,8 +29,8 @@ public class ParallaxFade : MonoBehaviour {
 				if (transform.position.y <= fadeInStop) {
 					// Progress through the band, from 0 at fadeInStart to 1 at fadeInStop. For
 					// example, start 10, stop 20 and y 15 give 0.5.
-					temp = (transform.position.y - fadeInStart) / (fadeInStop - fadeInStart);
-					alfa = minAlfa + (maxAlfa - minAlfa) * temp;
+					progress = (transform.position.y - fadeInStart) / (fadeInStop - fadeInStart);
+					alfa = minAlfa + (maxAlfa - minAlfa) * progress;
 					sr.color = new Color (1, 1, 1, alfa);
 					// Fade-in stops once nearly opaque. Outside the band, alpha keeps its last
 					// value.
@@ -46,8 +46,8 @@ public class ParallaxFade : MonoBehaviour {
 				if (transform.position.y <= fadeOutStop) {
 					// Progress from 0 at fadeOutStart to 1 at fadeOutStop. Alpha runs from max
 					// down to min.
-					temp = 1.0f - ((fadeOutStop - transform.position.y) / (fadeOutStop - fadeOutStart));
-					alfa = maxAlfa - (maxAlfa - minAlfa) * temp;
+					progress = 1.0f - ((fadeOutStop - transform.position.y) / (fadeOutStop - fadeOutStart));
+					alfa = maxAlfa - (maxAlfa - minAlfa) * progress;
 					sr.color = new Color (1, 1, 1, alfa);
 					if(alfa < 0.01){
 						sr.enabled = false;

@@ -13,7 +13,7 @@ public class ParallaxZoom : MonoBehaviour {
 	public float zoomOutStart;
 	public float zoomOutStop;
 
-	private float temp;
+	private float progress;
 	private float scale;
 
 	void Update () {
@@ -22,8 +22,8 @@ public class ParallaxZoom : MonoBehaviour {
 				if (transform.position.y <= zoomInStop) {
 					// 0 at zoomInStart, 1 at zoomInStop. With min 1 and max 2, halfway gives scale
 					// 1.5.
-					temp = (transform.position.y - zoomInStart) / (zoomInStop - zoomInStart);
-					scale = minScale + (maxScale - minScale) * temp;
+					progress = (transform.position.y - zoomInStart) / (zoomInStop - zoomInStart);
+					scale = minScale + (maxScale - minScale) * progress;
 					transform.localScale = new Vector3 (scale, scale, scale);
 				}
 			}
@@ -34,8 +34,8 @@ public class ParallaxZoom : MonoBehaviour {
 				if (transform.position.y <= zoomOutStop) {
 					// Runs from max down to min. Unlike the fade, zooming never switches itself
 					// off.
-					temp = 1.0f - ((zoomOutStop - transform.position.y) / (zoomOutStop - zoomOutStart));
-					scale = maxScale - (maxScale - minScale) * temp;
+					progress = 1.0f - ((zoomOutStop - transform.position.y) / (zoomOutStop - zoomOutStart));
+					scale = maxScale - (maxScale - minScale) * progress;
 					transform.localScale = new Vector3 (scale, scale, scale);
 				}
 			}

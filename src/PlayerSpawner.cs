@@ -38,18 +38,18 @@ public class PlayerSpawner : MonoBehaviour {
 
 
 	private void RandomizePlayer(){
-		List<int> unlockedSpuits = new List<int> ();
+		List<int> unlockedSkins = new List<int> ();
 		// Checks skins 0 to 58, each stored under its index as a string key.
 		for (int i = 0; i < 59; i++){
 			if (ObscuredPrefs.GetBool (i.ToString ())) {
-				unlockedSpuits.Add (i);
+				unlockedSkins.Add (i);
 			}
 
 		}
-		Debug.Log ("Unlocked skins count = "+unlockedSpuits.Count);
+		Debug.Log ("Unlocked skins count = "+unlockedSkins.Count);
 		// The int overload excludes the maximum, so choice is a valid index.
-		int choice = Random.Range (0, unlockedSpuits.Count);
-		SelectPlayer(unlockedSpuits[choice]);
+		int choice = Random.Range (0, unlockedSkins.Count);
+		SelectPlayer(unlockedSkins[choice]);
 	}
 
 	public void SelectPlayer(int ID){
