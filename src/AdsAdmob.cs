@@ -101,10 +101,7 @@ public class AdsAdmob : MonoBehaviour {
 		DestroyBanner();
 		string bannerId = "YOUR_ADMOB_BANNER_UNIT_ID";
 		
-		AdPosition adPosition;
-		adPosition = AdPosition.Bottom;
-		
-		bannerView = new BannerView(bannerId, AdSize.SmartBanner, adPosition);
+		bannerView = new BannerView(bannerId, AdSize.SmartBanner, AdPosition.Bottom);
 		
 		// Called when an ad request has successfully loaded.
 		bannerView.OnAdLoaded += HandleAdLoaded;

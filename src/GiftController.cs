@@ -38,8 +38,7 @@ public class GiftController : MonoBehaviour
         {
             // The upper bound is exclusive, so this yields 6 to 14, a reward of 30 to 70 coins in
             // steps of 5.
-            int reward = UnityEngine.Random.Range(6, 15);
-            coinReward =reward *5;
+            coinReward = UnityEngine.Random.Range(6, 15) * 5;
         }
 
     }

@@ -16,9 +16,7 @@ public class Magnet : MonoBehaviour {
 	void FixedUpdate()
 	{
 		if(sucking){
-			Vector3 pos = new Vector3(transform.position.x,transform.position.y,transform.position.z);
-
-			var offset = playerTransform.position - pos;
+			var offset = playerTransform.position - transform.position;
 			var distance = offset.magnitude;
 			// If the player sits exactly on the magnet, distance is 0 and the division gives a
 			// non-finite vector.

@@ -31,7 +31,6 @@ public class NotificationController : MonoBehaviour {
 
 	void Send24hNotification(){
 		string notification = notification_2;
-		string uri = string.Empty;
 		int delay =24;
 
 		int rint = UnityEngine.Random.Range (0, 2);
@@ -56,7 +55,6 @@ public class NotificationController : MonoBehaviour {
 
 	void SendTestNotification(){
 		string notification = testNotificationText;
-		string uri = string.Empty;
 		int delay = 300;
 		
 		testNotification = new ELANNotification();              

@@ -267,8 +267,7 @@ public class Obstacle: MonoBehaviour {
 			rotateJoint.anchor = new Vector2 (0, rotateRadius);
 			rotateJoint.connectedAnchor = new Vector2 (transform.position.x, transform.position.y);
 			
-			JointMotor2D mot;
-			mot = new JointMotor2D ();
+			JointMotor2D mot = new JointMotor2D ();
 			mot.motorSpeed = rotateSpeed;
 			mot.maxMotorTorque = 10000;
 			rotateJoint.motor = mot;
@@ -306,7 +305,7 @@ public class Obstacle: MonoBehaviour {
 	void OnCollisionEnter2D(Collision2D coll){
 		if (coll.gameObject.tag == "Player") {
 			Vector3 poi = coll.contacts [0].point;
-			GameObject explosion = Instantiate (particleCollision, poi, Quaternion.identity) as GameObject;
+			Instantiate (particleCollision, poi, Quaternion.identity);
 		}
 	}
 }

@@ -451,11 +451,11 @@ public class PlayerController : MonoBehaviour {
 	void OnCollisionEnter2D(Collision2D col) {
 		// Wall effects play even in god mode. Only the Enemy check below is skipped.
 		if (col.gameObject.tag == "Wall") {
-			Vector3 pos = (Vector3)col.contacts [0].point;
+			Vector3 pos = col.contacts [0].point;
 			Instantiate (wallParticle, pos, Quaternion.identity);
 			SoundController.GetInstance().PlayHit();
 		} else if (col.gameObject.tag == "WallSpace") {
-			Vector3 pos = (Vector3)col.contacts [0].point;
+			Vector3 pos = col.contacts [0].point;
 			Instantiate (wallSpaceParticle, pos, Quaternion.identity);
 			SoundController.GetInstance().PlayHit();
 		}

@@ -78,7 +78,7 @@ public class PlayerSpawner : MonoBehaviour {
 			newPlayer = (GameObject)Resources.Load ("Characters/kosmo1");
 			Debug.Log ("prefab not found! loading default character");
 		}
-		player = Instantiate(newPlayer, spawnPosition.position, spawnPosition.rotation) as GameObject;
+		player = Instantiate(newPlayer, spawnPosition.position, spawnPosition.rotation);
 
 		SoundController.GetInstance().SwitchCharacterSounds();
 	}

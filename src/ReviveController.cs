@@ -64,12 +64,12 @@ public class ReviveController : MonoBehaviour {
 	private void SpawnReviveCloud(){
 		// A score below 100 gets the sky cloud, otherwise the space cloud. Either spawns 1 unit
 		// below the marker, 0.34 under the player's target.
-		if ((int)GameController.GetInstance ().GetScore () < 100) {
-			GameObject cloud = (GameObject)Instantiate (reviveCloudSky);
+		if (GameController.GetInstance ().GetScore () < 100) {
+			GameObject cloud = Instantiate (reviveCloudSky);
 			cloudPos = new Vector3 (0, levelSpawnerPosition.position.y - 1f, 0);
 			cloud.transform.position = cloudPos;
 		} else {
-			GameObject cloud = (GameObject)Instantiate (reviveCloudSpace);
+			GameObject cloud = Instantiate (reviveCloudSpace);
 			cloudPos = new Vector3 (0, levelSpawnerPosition.position.y - 1f, 0);
 			cloud.transform.position = cloudPos;
 		}
