@@ -40,7 +40,7 @@ public class PlayerSpawner : MonoBehaviour {
 	private void RandomizePlayer(){
 		List<int> unlockedSkins = new List<int> ();
 		// Checks skins 0 to 58, each stored under its index as a string key.
-		for (int i = 0; i < 59; i++){
+		for (int i = 0; i < SkinsController.SKINS_AMOUNT; i++){
 			if (ObscuredPrefs.GetBool (i.ToString ())) {
 				unlockedSkins.Add (i);
 			}

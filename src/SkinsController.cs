@@ -3,7 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class SkinsController : MonoBehaviour {
 
-	private const int SKINS_AMOUNT = 59;
+	public const int SKINS_AMOUNT = 59;
 
 	private static SkinsController instance;
 

@@ -18,6 +18,6 @@ public class UnlockedSkinsInfo : MonoBehaviour
     private void UpdateUnlockedInfo()
     {
         // The total after the slash is fixed, not counted.
-        infoText.text = SkinsController.GetInstance().GetUnlockedSkinsAmount().ToString() + "/" + 59;
+        infoText.text = SkinsController.GetInstance().GetUnlockedSkinsAmount().ToString() + "/" + SkinsController.SKINS_AMOUNT;
     }
 }
