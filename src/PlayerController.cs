@@ -325,8 +325,8 @@ public class PlayerController : MonoBehaviour {
 		if (checkpoint) {
 			// At y 0 this is 275, clamped to 150. Below y 125 it stays at 150, so the climb to 100
 			// runs at constant speed.
-			float minusSpeed = Mathf.Clamp(275f - transform.position.y, 5f, 150f);
-			rigidBody.velocity = new Vector2 (0, minusSpeed);
+			float climbSpeed = Mathf.Clamp(275f - transform.position.y, 5f, 150f);
+			rigidBody.velocity = new Vector2 (0, climbSpeed);
 
 			if (transform.position.y >= 100f){
 				CheckpointEnd();
