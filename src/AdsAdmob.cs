@@ -42,8 +42,6 @@ public class AdsAdmob : MonoBehaviour {
 
 		// The rewarded-video object is shared, so handlers are added here and removed in
 		// OnDestroy, keeping one set per component.
-		rewardBasedVideo = RewardBasedVideoAd.Instance;
-		
 		// RewardBasedVideoAd is a singleton, so handlers should only be registered once.
 		rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
 		rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
